@@ -1,0 +1,12 @@
+public enum enumGamePhase
+{
+  OPENING,
+  READY,
+  START,
+  RUN,
+  STOP,
+  ABORT,
+  HELP,
+  ENDING,
+  ENDED
+}

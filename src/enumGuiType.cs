@@ -1,0 +1,6 @@
+public enum enumGuiType
+{
+  NONE,
+  HELP,
+  ENDED
+}

@@ -1,0 +1,8 @@
+public enum enumMovePhase
+{
+  NOP,
+  RIGHT,
+  LEFT,
+  GOLEFT,
+  GORIGHT
+}
