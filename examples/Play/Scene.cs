@@ -129,11 +129,11 @@ public class Scene
 
 
   /// <summary>
-  /// The tens and ones digit standing on a panel, '-' where none stands.
+  /// The tens and ones digit standing on each panel, '-' where none stands.
   /// </summary>
-  public string Pair(int thePanel)
+  public string[] Pairs()
   {
-    return string.Concat(On(itsDigitsH, thePanel), On(itsDigitsL, thePanel));
+    return Enumerable.Range(0, 9).Select(thePanel => string.Concat(On(itsDigitsH, thePanel), On(itsDigitsL, thePanel))).ToArray();
   }
 
 
@@ -167,11 +167,11 @@ public class Scene
   {
     Renderer[] theShown = { itsGuide1, itsGuide2, itsBackdrop, itsDimmPlane, itsDial, itsPointer.GetComponent<Renderer>() };
     string theText = string.Format("panels: {0}\ncounter \"{1}\"  best \"{2}\"  progress {3}\nshown: {4}\npointer {5:0.0}  console x {6:0.00}  panel x {7:0.00}\n",
-      string.Join(" ", Enumerable.Range(0, 9).Select(Pair)), Counter(itsGameCounter), Counter(itsHighScore), Progress(),
+      string.Join(" ", Pairs()), Counter(itsGameCounter), Counter(itsHighScore), Progress(),
       string.Join(" ", theShown.Where(theRenderer => theRenderer.enabled).Select(theRenderer => theRenderer.gameObject.name)),
       itsPointer.localEulerAngles.z, itsConsole.position.x, itsGamePanel.position.x);
 
-    foreach ((Rect rect, object content) in GUI.drawn) theText += string.Format("gui x {0}: {1}\n", rect.x, content is string ? content : "[picture]");
+    foreach ((Rect, object) theDrawn in GUI.drawn) theText += string.Format("gui x {0}: {1}\n", theDrawn.Item1.x, theDrawn.Item2 is string ? theDrawn.Item2 : "[picture]");
 
     theText += string.Format("sounds: {0}\nloop {1}  listener {2:0.000}",
       string.Join(" ", itsSound.started.Concat(itsLoopSound.started).Select(theClip => theClip.name)),

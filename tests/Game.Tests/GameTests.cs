@@ -30,12 +30,7 @@ public class GameTests
 
   private static string Missing(Scene theScene)
   {
-    return "Digit" + "0123456789".Except(Enumerable.Range(0, 9).Select(thePanel => theScene.Pair(thePanel)[1])).Single();
-  }
-
-  private static string Gui()
-  {
-    return string.Join("\n", GUI.drawn.Select(theDrawn => theDrawn.content is string ? theDrawn.content : "[picture]"));
+    return "Digit" + "0123456789".Except(theScene.Pairs().Select(thePair => thePair[1])).Single();
   }
 
   // Plays the ten rounds after Start, pressing each missing digit after theThinkTime, to READY.
@@ -48,7 +43,7 @@ public class GameTests
       Scene.Run(theThinkTime);
       Scene.Press(Missing(theScene));
       Assert.Contains("sounds: hit\n", theScene.Show());
-      Assert.All(Enumerable.Range(0, 9), thePanel => Assert.Equal("--", theScene.Pair(thePanel)));
+      Assert.All(theScene.Pairs(), thePair => Assert.Equal("--", thePair));
       Scene.Run(0.5f);
     }
     Scene.Run(1);
@@ -68,7 +63,7 @@ public class GameTests
 
     PlayRounds(theScene, 0.5f, theRound =>
     {
-      string[] thePairs = Enumerable.Range(0, 9).Select(theScene.Pair).ToArray();
+      string[] thePairs = theScene.Pairs();
       Assert.Equal("123456789", string.Concat(thePairs.Select(thePair => thePair[0]).OrderBy(theDigit => theDigit)));
       Assert.Equal(9, thePairs.Select(thePair => thePair[1]).Distinct().Count());
 
@@ -131,23 +126,24 @@ public class GameTests
     Scene theScene = Load();
 
     Scene.Press("Help");
-    Assert.Contains("shown: Guide1 Backdrop\n", theScene.Show());
-    Assert.StartsWith("目的", Gui());
-    Assert.Contains("[picture]", Gui());
-    Assert.Contains("[1]→目的 [2]→操作 [3]→解説 [4]→情報 [esc]→閉じる", Gui());
-    Assert.Contains("1/4", Gui());
+    string theScreen = theScene.Show();
+    Assert.Contains("shown: Guide1 Backdrop\n", theScreen);
+    Assert.Contains("gui x 20: 目的\n", theScreen);
+    Assert.Contains("gui x 100: [picture]\n", theScreen);
+    Assert.Contains("gui x 165: [1]→目的 [2]→操作 [3]→解説 [4]→情報 [esc]→閉じる\n", theScreen);
+    Assert.Contains("gui x 20: 1/4\n", theScreen);
 
     Scene.Press("Digit3");
-    Assert.StartsWith("解説", Gui());
-    Assert.Contains("3/4", Gui());
-    Assert.DoesNotContain("[picture]", Gui());
+    theScreen = theScene.Show();
+    Assert.Contains("gui x 20: 解説\n", theScreen);
+    Assert.Contains("gui x 20: 3/4\n", theScreen);
+    Assert.DoesNotContain("[picture]", theScreen);
 
     Scene.Press("Stop");
-    Assert.Contains("shown: Guide1\n", theScene.Show());
-    Assert.Equal("v1.00", Gui());
+    Assert.Contains("shown: Guide1\npointer -90.0  console x 1.28  panel x -0.64\ngui x 500: v1.00\nsounds", theScene.Show());
 
     Scene.Press("Help");
-    Assert.Contains("3/4", Gui());
+    Assert.Contains("gui x 20: 3/4\n", theScene.Show());
   }
 
 
@@ -159,8 +155,7 @@ public class GameTests
     Scene.Press("Stop");
     Assert.Contains("shown: \n", theScene.Show());
     Scene.Run(0.1f);
-    Assert.Contains("shown: Backdrop\n", theScene.Show());
-    Assert.Equal("終了しました。\nウインドウを閉じてください。", Gui());
+    Assert.Contains("shown: Backdrop\npointer -90.0  console x 1.28  panel x -0.64\ngui x 100: 終了しました。\nウインドウを閉じてください。\nsounds", theScene.Show());
 
     Application.isEditor = false;
     Load();
@@ -271,16 +266,16 @@ public class GameTests
     Scene theScene = Load();
     Scene.Press("Start");
     Scene.Run(1.2f);
-    string thePair = theScene.Pair(8);
+    string thePair = theScene.Pairs()[8];
 
     Scene.Press("Digit" + thePair[1]);
     Assert.Contains("sounds: out\n", theScene.Show());
     int theCount = int.Parse(Scene.Counter(theScene.itsGameCounter));
     Scene.Run(0.9f);
-    Assert.Equal(new[] { thePair }, Enumerable.Range(0, 9).Select(theScene.Pair).Where(theShown => theShown != "--"));
+    Assert.Equal(new[] { thePair }, theScene.Pairs().Where(theShown => theShown != "--"));
 
     Scene.Run(0.1f);
-    Assert.DoesNotContain("--", Enumerable.Range(0, 9).Select(theScene.Pair));
+    Assert.DoesNotContain("--", theScene.Pairs());
     Assert.Equal(theCount + 10, int.Parse(Scene.Counter(theScene.itsGameCounter)));
   }
 
@@ -295,7 +290,7 @@ public class GameTests
     Scene.Press("Stop");
     Scene.Run(0.6f);
     Assert.DoesNotContain("abort", theScene.Show());
-    Assert.DoesNotContain("--", Enumerable.Range(0, 9).Select(theScene.Pair));
+    Assert.DoesNotContain("--", theScene.Pairs());
   }
 
 
@@ -319,7 +314,7 @@ public class GameTests
     Scene.Run(1);
     Scene.Press("Void", Missing(theScene));
     Assert.Contains("sounds: \n", theScene.Show());
-    Assert.DoesNotContain("--", Enumerable.Range(0, 9).Select(theScene.Pair));
+    Assert.DoesNotContain("--", theScene.Pairs());
   }
 
 
