@@ -41,10 +41,11 @@ public class ProgressCounterController : MonoBehaviour
   {
     itsValue = theValue;
 
+    StopAllCoroutines();
     SetDisplay(false);
 
-    // Every nonzero value starts another blink coroutine; StopBlink clears the flag so all running
-    // loops end at their next check.
+    // A new value first stops the running blink; a nonzero one starts a new one. StopBlink clears
+    // the flag so the loop ends at its next check.
     if (0 < itsValue)
     {
       itsBlinkFlag = true;

@@ -75,6 +75,14 @@ public class GameTests
     // Ten rounds of 50 frames each (1 after the pairs show, 16, 32, the press) at 1/64 s, in tenths.
     Assert.Equal("  78", Scene.Counter(theScene.itsGameCounter));
     Assert.Contains("shown: Guide1\n", theScene.Show());
+
+    // A new number while one blinks restarts the blink: the old one does not run beside it.
+    ProgressCounterController theProgress = theScene.itsProgress.GetComponent<ProgressCounterController>();
+    theProgress.SetValue(1);
+    Scene.Run(0.0625f);
+    theProgress.SetValue(2);
+    Assert.All(Enumerable.Range(0, 7), theFrame => { Engine.Frame(); Assert.Equal(2, theScene.Progress()); });
+
     Scene.Press("Start");
     Assert.Contains("shown: Guide2\n", theScene.Show());
   }
