@@ -23,9 +23,9 @@ public class GameAudioController : MonoBehaviour
 
     public virtual void Awake()
     {
-        itsRenderer = ((Renderer)GetComponent("Renderer"));
-        itsAudioVolumeManager = ((AudioVolumeManager)GetComponent("AudioVolumeManager"));
-        itsLoopAudio = ((LoopAudio)GetComponent("LoopAudio"));
+        itsRenderer = GetComponent<Renderer>();
+        itsAudioVolumeManager = GetComponent<AudioVolumeManager>();
+        itsLoopAudio = GetComponent<LoopAudio>();
     }
 
     public virtual IEnumerator Start()
@@ -33,7 +33,7 @@ public class GameAudioController : MonoBehaviour
         var theButtonStatus = default(int);
         var theHoldTime = default(float);
         itsPointerTransform = transform.Find("ConsoleGuideP");
-        itsPointerRenderer = ((Renderer)itsPointerTransform.GetComponent("Renderer"));
+        itsPointerRenderer = itsPointerTransform.GetComponent<Renderer>();
         itsVolumePosition = itsAudioVolumeManager.RefVolumePosition();
         // Pointer angle is 150 minus 0.3 per volume unit, so position 0 gives 150 degrees and 1000
         // gives -150.

@@ -18,7 +18,7 @@ public class GameCounterDigitAction : MonoBehaviour
         if (null == itsUvTable) {
             itsUvTable = new Vector2[] { new Vector2(0, 0), new Vector2(0.125f, 0), new Vector2(0.25f, 0), new Vector2(0.375f, 0), new Vector2(0.5f, 0), new Vector2(0, 0.25f), new Vector2(0.125f, 0.25f), new Vector2(0.25f, 0.25f), new Vector2(0.375f, 0.25f), new Vector2(0.5f, 0.25f), new Vector2(0.625f, 0) };
         }
-        itsUnitPlaneUtil = ((UnitPlaneUtil)GetComponent("UnitPlaneUtil"));
+        itsUnitPlaneUtil = GetComponent<UnitPlaneUtil>();
     }
 
     public virtual void SetValue(int theValue)

@@ -59,7 +59,7 @@ public class GuiDisplay : MonoBehaviour
         GUI.Label(new Rect(20,20,600,400), itsHelpStrings[itsHelpPage], itsHelpTextStyle);
         if (itsHelpPage == 0)
         {
-          GUI.DrawTexture(new Rect(100,160,480,240), itsHelpSamplePicture as Texture);
+          GUI.DrawTexture(new Rect(100,160,480,240), itsHelpSamplePicture);
         }
         GUI.Label(new Rect(20,451,140,20), "キーボードで操作", itsHelpGuideLtStyle);
         GUI.Label(new Rect(165,450,480,20), "[1]→目的 [2]→操作 [3]→解説 [4]→情報 [esc]→閉じる", itsHelpGuideLtStyle);

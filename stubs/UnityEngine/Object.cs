@@ -1,5 +1,4 @@
 // A stand-in for Unity: objects, components, behaviours and the transform hierarchy.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,19 +28,6 @@ namespace UnityEngine
     public T GetComponent<T>()
     {
       return gameObject.GetComponent<T>();
-    }
-
-    // Matches the type's own name or the name of one of its base types.
-    public Component GetComponent(string theType)
-    {
-      return gameObject.itsComponents.Find(theComponent =>
-      {
-        for (Type theClass = theComponent.GetType(); theClass != null; theClass = theClass.BaseType)
-        {
-          if (theClass.Name == theType) return true;
-        }
-        return false;
-      });
     }
   }
 
