@@ -37,10 +37,9 @@ public class GameAudioController : MonoBehaviour
         itsVolumePosition = itsAudioVolumeManager.RefVolumePosition();
         // Pointer angle is 150 minus 0.3 per volume unit, so position 0 gives 150 degrees and 1000
         // gives -150.
-        var temp0 = 150 - (0.3f * itsVolumePosition);
-        var temp1 = itsPointerTransform.localEulerAngles;
-        temp1.z = temp0;
-        itsPointerTransform.localEulerAngles = temp1;
+        var theAngles = itsPointerTransform.localEulerAngles;
+        theAngles.z = 150 - (0.3f * itsVolumePosition);
+        itsPointerTransform.localEulerAngles = theAngles;
         yield return new WaitForSeconds(1);
         while (true) {
             // Polls every 0.1 s while idle; the dial and its pointer stay hidden until a button is
@@ -59,10 +58,9 @@ public class GameAudioController : MonoBehaviour
                     // five seconds.
                     itsVolumePosition = Mathf.Clamp(itsVolumePosition + 200 * Time.deltaTime * theButtonStatus, 0, 1000);
                     itsAudioVolumeManager.SetVolumePosition(Mathf.RoundToInt(itsVolumePosition));
-                    var temp2 = 150 - (0.3f * itsVolumePosition);
-                    var temp3 = itsPointerTransform.localEulerAngles;
-                    temp3.z = temp2;
-                    itsPointerTransform.localEulerAngles = temp3;
+                    theAngles = itsPointerTransform.localEulerAngles;
+                    theAngles.z = 150 - (0.3f * itsVolumePosition);
+                    itsPointerTransform.localEulerAngles = theAngles;
                     // Each held frame extends the hold by 0.8 s, so the dial lingers briefly after
                     // release before hiding.
                     theHoldTime = Time.time + 0.8f;

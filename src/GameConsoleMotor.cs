@@ -38,14 +38,12 @@ public class GameConsoleMotor : MonoBehaviour
         if (0 == PlayerPrefs.GetInt("UserPrefs_ConsolePosition", 0)) {
             itsPhase = enumMovePhase.RIGHT;
         } else {
-            var temp0 = -itsConsoleBasePosition;
-            var temp1 = itsTransform.position;
-            temp1.x = temp0;
-            itsTransform.position = temp1;
-            var temp2 = -itsPanelBasePosition;
-            var temp3 = itsGamePanel.position;
-            temp3.x = temp2;
-            itsGamePanel.position = temp3;
+            var theConsolePosition = itsTransform.position;
+            theConsolePosition.x = -itsConsoleBasePosition;
+            itsTransform.position = theConsolePosition;
+            var thePanelPosition = itsGamePanel.position;
+            thePanelPosition.x = -itsPanelBasePosition;
+            itsGamePanel.position = thePanelPosition;
             itsPhase = enumMovePhase.LEFT;
         }
     }
@@ -55,11 +53,10 @@ public class GameConsoleMotor : MonoBehaviour
         // Presses are ignored while Void goes down on the same frame, and while a move runs,
         // because the phase is then GOLEFT or GORIGHT.
         if (Input.GetButtonDown("MoveConsole") && !Input.GetButtonDown("Void")) {
-            var phase = itsPhase;
-            if (enumMovePhase.RIGHT == phase) {
+            if (enumMovePhase.RIGHT == itsPhase) {
                 itsPhase = enumMovePhase.GOLEFT;
                 StartCoroutine(GoLeftSequence());
-            } else if (enumMovePhase.LEFT == phase) {
+            } else if (enumMovePhase.LEFT == itsPhase) {
                 itsPhase = enumMovePhase.GORIGHT;
                 StartCoroutine(GoRightSequence());
             }
@@ -80,24 +77,20 @@ public class GameConsoleMotor : MonoBehaviour
             theLapseTime = Time.time - theStartTime;
             // Lapse time in seconds drives the lerp directly, so each slide takes one second.
             if (theLapseTime < 1) {
-                var temp0 = Mathf.Lerp(itsConsoleBasePosition, -itsConsoleBasePosition, theLapseTime);
-                var temp1 = itsTransform.position;
-                temp1.x = temp0;
-                itsTransform.position = temp1;
-                var temp2 = Mathf.Lerp(itsPanelBasePosition, -itsPanelBasePosition, theLapseTime);
-                var temp3 = itsGamePanel.position;
-                temp3.x = temp2;
-                itsGamePanel.position = temp3;
+                var theConsolePosition = itsTransform.position;
+                theConsolePosition.x = Mathf.Lerp(itsConsoleBasePosition, -itsConsoleBasePosition, theLapseTime);
+                itsTransform.position = theConsolePosition;
+                var thePanelPosition = itsGamePanel.position;
+                thePanelPosition.x = Mathf.Lerp(itsPanelBasePosition, -itsPanelBasePosition, theLapseTime);
+                itsGamePanel.position = thePanelPosition;
             } else {
                 // Snaps to the exact end position, since the last lerp frame may stop short of it.
-                var temp4 = -itsConsoleBasePosition;
-                var temp5 = itsTransform.position;
-                temp5.x = temp4;
-                itsTransform.position = temp5;
-                var temp6 = -itsPanelBasePosition;
-                var temp7 = itsGamePanel.position;
-                temp7.x = temp6;
-                itsGamePanel.position = temp7;
+                var theConsolePosition = itsTransform.position;
+                theConsolePosition.x = -itsConsoleBasePosition;
+                itsTransform.position = theConsolePosition;
+                var thePanelPosition = itsGamePanel.position;
+                thePanelPosition.x = -itsPanelBasePosition;
+                itsGamePanel.position = thePanelPosition;
                 break;
             }
             // The new side is saved only if MoveConsole was held for the whole slide and Void was
@@ -134,23 +127,19 @@ public class GameConsoleMotor : MonoBehaviour
         while (true) {
             theLapseTime = Time.time - theStartTime;
             if (theLapseTime < 1) {
-                var temp8 = Mathf.Lerp(-itsConsoleBasePosition, itsConsoleBasePosition, theLapseTime);
-                var temp9 = itsTransform.position;
-                temp9.x = temp8;
-                itsTransform.position = temp9;
-                var temp10 = Mathf.Lerp(-itsPanelBasePosition, itsPanelBasePosition, theLapseTime);
-                var temp11 = itsGamePanel.position;
-                temp11.x = temp10;
-                itsGamePanel.position = temp11;
+                var theConsolePosition = itsTransform.position;
+                theConsolePosition.x = Mathf.Lerp(-itsConsoleBasePosition, itsConsoleBasePosition, theLapseTime);
+                itsTransform.position = theConsolePosition;
+                var thePanelPosition = itsGamePanel.position;
+                thePanelPosition.x = Mathf.Lerp(-itsPanelBasePosition, itsPanelBasePosition, theLapseTime);
+                itsGamePanel.position = thePanelPosition;
             } else {
-                var temp12 = itsConsoleBasePosition;
-                var temp13 = itsTransform.position;
-                temp13.x = temp12;
-                itsTransform.position = temp13;
-                var temp14 = itsPanelBasePosition;
-                var temp15 = itsGamePanel.position;
-                temp15.x = temp14;
-                itsGamePanel.position = temp15;
+                var theConsolePosition = itsTransform.position;
+                theConsolePosition.x = itsConsoleBasePosition;
+                itsTransform.position = theConsolePosition;
+                var thePanelPosition = itsGamePanel.position;
+                thePanelPosition.x = itsPanelBasePosition;
+                itsGamePanel.position = thePanelPosition;
                 break;
             }
             if (!Input.GetButton("MoveConsole")) {

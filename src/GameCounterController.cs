@@ -36,12 +36,7 @@ public class GameCounterController : MonoBehaviour
             itsDigits[3].SetValue(!theZeroFlag ? theDigit : 10);
             theNextValue = itsValue % 1000;
             theDigit = theNextValue / 100;
-            GameCounterController self = this;
-            var temp0 = 0 == theDigit;
-            if (temp0) {
-                temp0 = theZeroFlag;
-            }
-            self.theZeroFlag = temp0;
+            theZeroFlag = 0 == theDigit && theZeroFlag;
             itsDigits[2].SetValue(!theZeroFlag ? theDigit : 10);
             theNextValue %= 100;
             itsDigits[1].SetValue(theNextValue / 10);
