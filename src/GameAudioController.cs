@@ -30,8 +30,8 @@ public class GameAudioController : MonoBehaviour
 
     public virtual IEnumerator Start()
     {
-        var theButtonStatus = default(int);
-        var theHoldTime = default(float);
+        int theButtonStatus;
+        float theHoldTime;
         itsPointerTransform = transform.Find("ConsoleGuideP");
         itsPointerRenderer = itsPointerTransform.GetComponent<Renderer>();
         itsVolumePosition = itsAudioVolumeManager.RefVolumePosition();
@@ -77,7 +77,7 @@ public class GameAudioController : MonoBehaviour
 
     private int GetButtonStatus()
     {
-        var status = default(int);
+        int status;
         status = 0;
         // Holding both buttons cancels out to 0, which counts as no input.
         if (Input.GetButton("VolUp")) {

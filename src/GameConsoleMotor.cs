@@ -65,9 +65,9 @@ public class GameConsoleMotor : MonoBehaviour
 
     public virtual IEnumerator GoLeftSequence()
     {
-        var theStartTime = default(float);
-        var theLapseTime = default(float);
-        var theHoldFlag = default(bool);
+        float theStartTime;
+        float theLapseTime;
+        bool theHoldFlag;
         yield return new WaitForSeconds(0.1f);
         itsDimmPlane.enabled = true;
         yield return new WaitForSeconds(0.1f);
@@ -116,9 +116,9 @@ public class GameConsoleMotor : MonoBehaviour
 
     public virtual IEnumerator GoRightSequence()
     {
-        var theStartTime = default(float);
-        var theLapseTime = default(float);
-        var theHoldFlag = default(bool);
+        float theStartTime;
+        float theLapseTime;
+        bool theHoldFlag;
         yield return new WaitForSeconds(0.1f);
         itsDimmPlane.enabled = true;
         yield return new WaitForSeconds(0.1f);

@@ -23,9 +23,9 @@ public class GameCounterController : MonoBehaviour
 
     public virtual void SetValue(int theValue)
     {
-        var clampValue = default(int);
-        var theNextValue = default(int);
-        var theDigit = default(int);
+        int clampValue;
+        int theNextValue;
+        int theDigit;
         clampValue = Mathf.Clamp(theValue, 0, 9999);
         if (clampValue != itsValue) {
             itsValue = clampValue;

@@ -23,7 +23,7 @@ public class GameCounterDigitAction : MonoBehaviour
 
     public virtual void SetValue(int theValue)
     {
-        var uv = default(Vector2);
+        Vector2 uv;
         // Valid values are 0 to 10; anything outside throws an index error.
         uv = itsUvTable[theValue];
         itsUnitPlaneUtil.SetUV(new Rect(uv.x, uv.y, 0.125f, 0.25f), 0);
