@@ -13,7 +13,7 @@ public class GameCounterController : MonoBehaviour
 
     private int itsValue;
 
-    private bool theZeroFlag;
+    private bool itsZeroFlag;
 
     public virtual void Awake()
     {
@@ -32,12 +32,12 @@ public class GameCounterController : MonoBehaviour
             theDigit = itsValue / 1000;
             // Index 10 blanks a digit; a leading zero is blanked, and hundreds only while the
             // thousands are blank too. Tens and ones always show, so 5 reads as "  05".
-            theZeroFlag = 0 == theDigit;
-            itsDigits[3].SetValue(!theZeroFlag ? theDigit : 10);
+            itsZeroFlag = 0 == theDigit;
+            itsDigits[3].SetValue(!itsZeroFlag ? theDigit : 10);
             theNextValue = itsValue % 1000;
             theDigit = theNextValue / 100;
-            theZeroFlag = 0 == theDigit && theZeroFlag;
-            itsDigits[2].SetValue(!theZeroFlag ? theDigit : 10);
+            itsZeroFlag = 0 == theDigit && itsZeroFlag;
+            itsDigits[2].SetValue(!itsZeroFlag ? theDigit : 10);
             theNextValue %= 100;
             itsDigits[1].SetValue(theNextValue / 10);
             theDigit = theNextValue % 10;
